@@ -99,7 +99,7 @@ namespace Search.Google
                      if (res.linkdate.Length > 0)
                      {
                          // Tags inside the date text are stripped.
-                         res.linkdate = Regex.Replace(res.linkdate, "<.*>", "");
+                         res.linkdate = Regex.Replace(res.linkdate, "<.*?>", "");
                      }
                      lists.Add(res);
                  }
