@@ -27,7 +27,7 @@ public class Site : IDisposable
                 Get("");
                 return;
             }
-            catch (WebException)
+            catch (WebException e) when (e.Response == null)
             {
                 Thread.Sleep(1000);
             }
