@@ -73,8 +73,9 @@ def search(host, path, query):
         pager += link.format(href=href(keyword, p + 1), text="下一页")
     # Related keywords: up to five words of the matching titles other than the keyword.
     words = []
-    for d in docs:
-        words += [w for w in re.findall(r"\w+", d[1]) if w.lower() != keyword.lower() and w not in words]
+    for w in re.findall(r"\w+", " ".join(d[1] for d in docs)):
+        if w.lower() != keyword.lower() and w not in words:
+            words.append(w)
     keys = "".join(key.format(href=href(w), key=html.escape(w)) for w in words[:5])
     body = page.format(count=len(docs), time="%.3f" % (time.time() - started), hits=hits, pager=pager, keys=keys)
     return "<html><head><meta charset=\"utf-8\"><title>%s</title></head><body>%s</body></html>" % (

@@ -22,16 +22,6 @@ public class ParserTests
         Assert.Equal(new[] { "k1", "k2" }, res.GetKeys());
     }
 
-    [Theory]
-    [InlineData("2,3,4,2", 4)]
-    [InlineData("2", 2)]
-    [InlineData("1,2", 0)]
-    [InlineData(null, 0)]
-    public void Soso_pages_are_the_second_to_last_page_link(string values, int pages)
-    {
-        string pager = values == null ? "" : "<div class=\"pg\">" + Pages.Links("pg", values) + "</div>";
-        Assert.Equal(pages, new Search.Soso.ResList(Pages.Serve(pager)).GetPages());
-    }
 
     [Fact]
     public void Bing_reads_hits_count_and_keys()
@@ -45,16 +35,6 @@ public class ParserTests
         Assert.Equal(new[] { "k1", "k2" }, res.GetKeys());
     }
 
-    [Theory]
-    [InlineData("11,21,31,11", 4)]
-    [InlineData("11", 2)]
-    [InlineData("1,11", 1)]
-    [InlineData(null, 1)]
-    public void Bing_pages_come_from_the_second_to_last_first_offset(string values, int pages)
-    {
-        string pager = values == null ? "" : "<div class=\"sb_pag\"><ul>" + Pages.Links("first", values) + "</ul></div>";
-        Assert.Equal(pages, new Search.Bing.ResList(Pages.Serve(pager)).GetPages());
-    }
 
     [Fact]
     public void Google_detects_the_charset_and_reads_hits_count_and_keys()
@@ -69,16 +49,6 @@ public class ParserTests
         Assert.Equal(new[] { "k1", "k2" }, res.GetKeys());
     }
 
-    [Theory]
-    [InlineData("10,20,30,10", 4)]
-    [InlineData("10", 2)]
-    [InlineData("0,10", 1)]
-    [InlineData(null, 1)]
-    public void Google_pages_come_from_the_second_to_last_start_offset(string values, int pages)
-    {
-        string pager = values == null ? "" : "<div id=navcnt><table><tr>" + Pages.Links("start", values) + "</tr></table></div>";
-        Assert.Equal(pages, new Search.Google.ResList(Pages.Serve(pager)).GetPages());
-    }
 
     [Fact]
     public void Youdao_reads_hits_count_and_keys()
@@ -94,13 +64,32 @@ public class ParserTests
     }
 
     [Theory]
-    [InlineData("10,20,30,10", 4)]
-    [InlineData("10", 2)]
-    [InlineData("0,10", 1)]
-    [InlineData(null, 1)]
-    public void Youdao_pages_come_from_the_second_to_last_start_offset(string values, int pages)
+    [InlineData("soso", "2,3,4,2", 4)]
+    [InlineData("soso", "2", 2)]
+    [InlineData("soso", "1,2", 0)]
+    [InlineData("soso", null, 0)]
+    [InlineData("bing", "11,21,31,11", 4)]
+    [InlineData("bing", "11", 2)]
+    [InlineData("bing", "1,11", 1)]
+    [InlineData("bing", null, 1)]
+    [InlineData("google", "10,20,30,10", 4)]
+    [InlineData("google", "10", 2)]
+    [InlineData("google", "0,10", 1)]
+    [InlineData("google", null, 1)]
+    [InlineData("youdao", "10,20,30,10", 4)]
+    [InlineData("youdao", "10", 2)]
+    [InlineData("youdao", "0,10", 1)]
+    [InlineData("youdao", null, 1)]
+    public void Pages_come_from_the_second_to_last_pager_link(string engine, string values, int pages)
     {
-        string pager = values == null ? "" : "<div class=\"pagination\">" + Pages.Links("start", values) + "</div>";
-        Assert.Equal(pages, new Search.Youdao.ResList(Pages.Serve(pager)).GetPages());
+        IResList res;
+        switch (engine)
+        {
+            case "soso": res = new Search.Soso.ResList(Pages.Serve(values == null ? "" : "<div class=\"pg\">" + Pages.Links("pg", values) + "</div>")); break;
+            case "bing": res = new Search.Bing.ResList(Pages.Serve(values == null ? "" : "<div class=\"sb_pag\"><ul>" + Pages.Links("first", values) + "</ul></div>")); break;
+            case "google": res = new Search.Google.ResList(Pages.Serve(values == null ? "" : "<div id=navcnt><table><tr>" + Pages.Links("start", values) + "</tr></table></div>")); break;
+            default: res = new Search.Youdao.ResList(Pages.Serve(values == null ? "" : "<div class=\"pagination\">" + Pages.Links("start", values) + "</div>")); break;
+        }
+        Assert.Equal(pages, res.GetPages());
     }
 }
