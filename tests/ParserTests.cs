@@ -1,8 +1,8 @@
 using Search;
 using Xunit;
 
-// Soso, Bing, Google and Youdao on small pages served over HTTP; line breaks in the pages are
-// stripped by each constructor.
+// Soso, Bing, Google and Youdao on small pages served over HTTP, and the page count of Sogou and
+// Baidu, whose hits pass through Func; line breaks in the pages are stripped by each constructor.
 public class ParserTests
 {
     static string[] Fields(Result hit)
@@ -66,20 +66,22 @@ public class ParserTests
     [Theory]
     [InlineData("soso", "2,3,4,2", 4)]
     [InlineData("soso", "2", 2)]
-    [InlineData("soso", "1,2", 0)]
+    [InlineData("soso", "2,2", 2)]
     [InlineData("soso", null, 0)]
     [InlineData("bing", "11,21,31,11", 4)]
     [InlineData("bing", "11", 2)]
-    [InlineData("bing", "1,11", 1)]
+    [InlineData("bing", "11,11", 2)]
     [InlineData("bing", null, 1)]
     [InlineData("google", "10,20,30,10", 4)]
     [InlineData("google", "10", 2)]
-    [InlineData("google", "0,10", 1)]
+    [InlineData("google", "10,10", 2)]
     [InlineData("google", null, 1)]
     [InlineData("youdao", "10,20,30,10", 4)]
     [InlineData("youdao", "10", 2)]
-    [InlineData("youdao", "0,10", 1)]
+    [InlineData("youdao", "10,10", 2)]
     [InlineData("youdao", null, 1)]
+    [InlineData("sogou", "2,2", 2)]
+    [InlineData("baidu", "10,10", 2)]
     public void Pages_come_from_the_second_to_last_pager_link(string engine, string values, int pages)
     {
         IResList res;
@@ -88,6 +90,8 @@ public class ParserTests
             case "soso": res = new Search.Soso.ResList(Pages.Serve(values == null ? "" : "<div class=\"pg\">" + Pages.Links("pg", values) + "</div>")); break;
             case "bing": res = new Search.Bing.ResList(Pages.Serve(values == null ? "" : "<div class=\"sb_pag\"><ul>" + Pages.Links("first", values) + "</ul></div>")); break;
             case "google": res = new Search.Google.ResList(Pages.Serve(values == null ? "" : "<div id=navcnt><table><tr>" + Pages.Links("start", values) + "</tr></table></div>")); break;
+            case "sogou": res = new Search.Sogou.ResList(Pages.Serve("<div class=\"p\">" + Pages.Links("page", values) + "</div>")); break;
+            case "baidu": res = new Search.Baidu.ResList(Pages.Serve("<p id=\"page\">" + Pages.Links("pn", values) + "</p>")); break;
             default: res = new Search.Youdao.ResList(Pages.Serve(values == null ? "" : "<div class=\"pagination\">" + Pages.Links("start", values) + "</div>")); break;
         }
         Assert.Equal(pages, res.GetPages());

@@ -77,10 +77,9 @@ namespace Search.Sogou
             if (_match != null) {
                 MatchCollection _pageList = Regex.Matches(_match.ToString(), @"(?<=page=)\d*");
                 
-                // The second-to-last page number is taken when more than two are found. For
-                // example, with values 1,2,3,4,2 the result is 4. Exactly two matches, or none,
-                // leave pages at 0.
-                if (_pageList.Count > 2)
+                // The second-to-last page number is taken when two or more are found. For
+                // example, with values 1,2,3,4,2 the result is 4. No matches leave pages at 0.
+                if (_pageList.Count >= 2)
                     pages = DotNet.Lib.GetInt(_pageList[_pageList.Count - 2]);
                 else if (_pageList.Count == 1)
                     pages = DotNet.Lib.GetInt(_pageList[0]);

@@ -68,8 +68,8 @@ namespace Search.Sogou
             {
                 MatchCollection matchs = Regex.Matches(match.ToString(), "(?<=page=)\\d*");
                 // With page= values 2,3,4,10,2, the count is 5, so the second-to-last value, 10,
-                // is taken. Exactly two matches leave num at 0.
-                if (matchs.Count > 2)
+                // is taken.
+                if (matchs.Count >= 2)
                 {
                     num = Lib.GetInt(matchs[matchs.Count - 2]);
                 }

@@ -55,9 +55,8 @@ namespace Search.Soso
 			if (s != null)
 			{
 				MatchCollection m = Regex.Matches(s.ToString(), @"(?<=pg=)\d*");
-				// With three or more pg= numbers the second-to-last is taken as the page count;
-				// exactly two leaves 0.
-				if (m.Count > 2)
+				// With two or more pg= numbers the second-to-last is taken as the page count.
+				if (m.Count >= 2)
 				{
 					pages = DotNet.Lib.GetInt(m[m.Count-2]);
 				}

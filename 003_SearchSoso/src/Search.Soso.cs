@@ -70,10 +70,10 @@ namespace Search.Soso
             if (mch != null)
             {
                 // Collects the numbers after each pg= in the pager. For example, 2,3,4,5,2 gives
-                // five matches, so the second-to-last value, 5, is used. Two matches or none leave
-                // the total at 0.
+                // five matches, so the second-to-last value, 5, is used; 2,2 gives 2. No matches
+                // leave the total at 0.
                 MatchCollection result = Regex.Matches(mch.ToString(), "(?<=pg=)\\d*");
-                if (result.Count > 2)
+                if (result.Count >= 2)
                 { total = Lib.GetInt(result[result.Count - 2]); }
                 else if (result.Count == 1) { total = Lib.GetInt(result[0]); }
             }

@@ -56,9 +56,9 @@ namespace Search.Baidu
 			if (pager != null)
 			{
 				var offsets = Regex.Matches(pager.ToString(), "(?<=pn=)\\d*");
-				if (offsets.Count > 2)
+				if (offsets.Count >= 2)
 				{
-					// With more than two pn values, the second-to-last one is taken as the last
+					// With two or more pn values, the second-to-last one is taken as the last
 					// page offset.
 					lastOffset = Lib.GetInt(offsets[offsets.Count - 2]);
 				}

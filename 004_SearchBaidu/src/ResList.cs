@@ -90,7 +90,7 @@ namespace Search.Baidu
             if (m != null)
             {
                 MatchCollection ms = Regex.Matches(m.ToString(), "(?<=pn=)\\d*");
-                if (ms.Count > 2)
+                if (ms.Count >= 2)
                 {
                     p = Lib.GetInt(ms[ms.Count - 2]);//最后一个是【下一页】的click数值
                 }

@@ -53,9 +53,8 @@ namespace Search.Bing
             if (match != null)
             {
                 var mFirsts = Regex.Matches(match.ToString(), @"(?<=first=)\d*");
-                // With more than two offsets the second-to-last is used. With exactly two, frst
-                // stays 0 and the result is one page.
-                if (mFirsts.Count > 2)
+                // With two or more offsets the second-to-last is used.
+                if (mFirsts.Count >= 2)
                 {
                     frst = Lib.GetInt(mFirsts[mFirsts.Count - 2]);
                 }

@@ -125,11 +125,10 @@ namespace Search.Google
             if (match != null)
             {
                 MatchCollection collection = Regex.Matches(match.ToString(), @"(?<=start=)\d*");
-                if(collection.Count>2)
+                if(collection.Count>=2)
                 {
                     // The second-to-last "start=" value is used. With start values 10 through 90
-                    // followed by one more, it picks 90, giving 90/10+1 = 10 pages. Exactly two
-                    // values leaves pages at 0.
+                    // followed by one more, it picks 90, giving 90/10+1 = 10 pages.
                     pages = Lib.GetInt(collection[collection.Count - 2]);
                 }
                 else if (collection.Count == 1)

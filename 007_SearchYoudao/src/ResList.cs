@@ -75,16 +75,16 @@ namespace Search.Youdao
             if (r != null)
             {
                 System.Text.RegularExpressions.MatchCollection ms = System.Text.RegularExpressions.Regex.Matches(r.ToString(), @"(?<=start=)\d*");
-                if (ms.Count > 2)
+                if (ms.Count >= 2)
                 {
-                    // With three or more "start=" offsets the second-to-last is taken. The offset
+                    // With two or more "start=" offsets the second-to-last is taken. The offset
                     // counts results, ten to a page, so an offset of 40 gives 40 / 10 + 1 = 5
                     // pages.
                     k = DotNet.Lib.GetInt(ms[(ms.Count - 2)]);
                 }
                 else if (ms.Count == 1) k = DotNet.Lib.GetInt(ms[0]);
             }
-            // With exactly two offsets, or none, k stays 0 and one page is reported.
+            // With no offsets k stays 0 and one page is reported.
             return k / 10 + 1;
         }
 
