@@ -23,9 +23,10 @@ namespace Search.Google
         {
             _s = "";
             HttpWebRequest loHttp = (HttpWebRequest)WebRequest.Create(url);
+            HttpWebResponse loWebResponse = null;
             try
             {
-                HttpWebResponse loWebResponse = (HttpWebResponse)loHttp.GetResponse();
+                loWebResponse = (HttpWebResponse)loHttp.GetResponse();
                 if (loWebResponse.StatusCode == HttpStatusCode.OK)
                 {
                     Stream loResStream = loWebResponse.GetResponseStream();
@@ -66,6 +67,10 @@ namespace Search.Google
                 }
             }
             catch { }
+            finally
+            {
+                if (loWebResponse != null) loWebResponse.Close();
+            }
             if (_s.Length > 0)
             {
                 // Line breaks are removed so that the "." in the patterns below can match across
