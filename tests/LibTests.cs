@@ -43,6 +43,7 @@ public class LibTests
     public void Encrypt_and_Decrypt_round_trip_with_the_same_key_only()
     {
         string secret = Lib.Encrypt("搜索 text");
+        Assert.Equal(Lib.Encrypt("搜索 text", "test-key"), secret); // encrypt_key in App.config
         Assert.Matches("^[0-9A-F]+$", secret);
         Assert.Equal("搜索 text", Lib.Decrypt(secret));
         string keyed = Lib.Encrypt("搜索 text", "other");

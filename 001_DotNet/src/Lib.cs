@@ -92,7 +92,7 @@ namespace DotNet
 
         public static string Encrypt(string Text)
         {
-            return Encrypt(Text, "your-secret-key");
+            return Encrypt(Text, System.Configuration.ConfigurationManager.AppSettings["encrypt_key"]);
         }
         /// <summary>
         /// 加密
@@ -119,7 +119,7 @@ namespace DotNet
         }
         public static string Decrypt(string Text)
         {
-            return Decrypt(Text, "your-secret-key");
+            return Decrypt(Text, System.Configuration.ConfigurationManager.AppSettings["encrypt_key"]);
         }
         public static string Decrypt(string Text, string sKey)
         {
