@@ -32,7 +32,7 @@ namespace Search.Sogou
             List<Result> _list = new List<Result>();
 
 
-            MatchCollection mc = Regex.Matches(_s.ToString(),
+            MatchCollection mc = Regex.Matches(_s,
                 @"(?is)(?<=class=[""]{0,1}f[""]{0,1}>).*?(?=</td>)");
 
             string t = "";

@@ -28,7 +28,7 @@ namespace Search.Sogou
             List<Result> list = new List<Result>();
             // Each non-greedy match runs from just after the rb div's opening tag to the first
             // double closing div, which gives one result block.
-            MatchCollection matchs = Regex.Matches(_s.ToString(), "(?<=<div class=\"rb\">).*?</div></div>");
+            MatchCollection matchs = Regex.Matches(_s, "(?<=<div class=\"rb\">).*?</div></div>");
             string str = "";
             foreach (Match match in matchs)
             {

@@ -21,7 +21,7 @@ namespace Search.Soso
 			// Each result is the text between a literal "<li  >" (two spaces) and the next
 			// "</li>"; line breaks were stripped in the constructor, so "." can span the original
 			// lines.
-			MatchCollection List = Regex.Matches(_s.ToString(), @"(?<=<li  >).*?(?=</li>)");//分成一个个单元，List里面包含了每个结果的源码
+			MatchCollection List = Regex.Matches(_s, @"(?<=<li  >).*?(?=</li>)");//分成一个个单元，List里面包含了每个结果的源码
 			string tmp;
 			Result r;
 			foreach (Match NextMatch in List)

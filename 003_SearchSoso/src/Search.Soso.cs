@@ -33,8 +33,8 @@ namespace Search.Soso
             List<Result> list = new List<Result>();
             // Only the first `<ol  >` list counts, and its tag must have exactly two spaces; if
             // there is none, the match is empty and the method returns an empty list.
-            Match mch = Regex.Match(_s.ToString(), @"(?<=<ol  >).*?(?=</ol>)");
-            MatchCollection result = Regex.Matches((mch.ToString()), "(?<=<li).*?(?=</li>)");
+            Match mch = Regex.Match(_s, @"(?<=<ol  >).*?(?=</ol>)");
+            MatchCollection result = Regex.Matches(mch.ToString(), "(?<=<li).*?(?=</li>)");
 
             string block;
            

@@ -21,7 +21,7 @@ namespace Search.Baidu
 		public List<Result> GetList()
 		{
 			var results = new List<Result>();
-			var matches = Regex.Matches(_s.ToString(), "(?<=class=[\"]{0,1}f[\"]{0,1}>).*?(?=</td>)");
+			var matches = Regex.Matches(_s, "(?<=class=[\"]{0,1}f[\"]{0,1}>).*?(?=</td>)");
 			var html = "";
 			Result result;
 			foreach (Match match in matches)

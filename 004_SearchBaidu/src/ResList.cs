@@ -41,7 +41,7 @@ namespace Search.Baidu
 
             // Each match is the lazy text after a class=f opening tag up to the nearest closing
             // td, taken as one result block.
-            MatchCollection mtc = Regex.Matches(_s.ToString(), "(?<=class=[\"]{0,1}f[\"]{0,1}>).*?(?=</td>)");
+            MatchCollection mtc = Regex.Matches(_s, "(?<=class=[\"]{0,1}f[\"]{0,1}>).*?(?=</td>)");
             string s = "";
             Result result;
             

@@ -87,7 +87,7 @@ namespace Search.Google
         public List<Result> GetList()
         {
             List<Result> lists = new List<Result>();
-            MatchCollection mc = Regex.Matches(_s.ToString(), "class=g>.*?</cite>");
+            MatchCollection mc = Regex.Matches(_s, "class=g>.*?</cite>");
             string temp = "";
             Result res;
             foreach (Match m in mc)
@@ -117,7 +117,7 @@ namespace Search.Google
         public string  GetResCount()
         {
             Match match = Regex.Match(_s, "(?<=id=resultStats>).*?(?=</div>)");
-            return match.ToString(); ;
+            return match.ToString();
         }
 
         /// <summary>

@@ -80,7 +80,7 @@ namespace Search.Youdao
                     // With two or more "start=" offsets the second-to-last is taken. The offset
                     // counts results, ten to a page, so an offset of 40 gives 40 / 10 + 1 = 5
                     // pages.
-                    k = DotNet.Lib.GetInt(ms[(ms.Count - 2)]);
+                    k = DotNet.Lib.GetInt(ms[ms.Count - 2]);
                 }
                 else if (ms.Count == 1) k = DotNet.Lib.GetInt(ms[0]);
             }
