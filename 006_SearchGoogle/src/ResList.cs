@@ -33,7 +33,7 @@ namespace Search.Google
                     MemoryStream _httpMemoryStream = new MemoryStream();
                     int i = 0;
                     byte[] _httpMemoryBuffer = new byte[512];
-                    while ((i = loResStream.Read(_httpMemoryBuffer, 0, 512)) > 0)
+                    while ((i = loResStream.Read(_httpMemoryBuffer, 0, _httpMemoryBuffer.Length)) > 0)
                     {
                         _httpMemoryStream.Write(_httpMemoryBuffer, 0, i);
                     }
@@ -43,8 +43,8 @@ namespace Search.Google
                         _httpMemoryStream.Seek(0, SeekOrigin.Begin);
                         // The whole body is copied out first, then the stream is rewound so the
                         // detector can read it again from the start.
-                        byte[] htmlByts = new byte[_httpMemoryStream.Length];
-                        _httpMemoryStream.Read(htmlByts, 0, htmlByts.Length);
+                        byte[] htmlBytes = new byte[_httpMemoryStream.Length];
+                        _httpMemoryStream.Read(htmlBytes, 0, htmlBytes.Length);
                         _httpMemoryStream.Seek(0, SeekOrigin.Begin);
                         byte[] pageBytes = new byte[4096];
                         UniversalDetector det = new UniversalDetector(null);
@@ -60,7 +60,7 @@ namespace Search.Google
                         // stays empty.
                         if (det.GetDetectedCharset() != null)
                         {
-                            _s = Encoding.GetEncoding(det.GetDetectedCharset()).GetString(htmlByts);
+                            _s = Encoding.GetEncoding(det.GetDetectedCharset()).GetString(htmlBytes);
                         }
 
                     }
