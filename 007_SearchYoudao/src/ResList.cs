@@ -29,22 +29,22 @@ namespace Search.Youdao
 
             // If the "results" block is absent the match is empty, so the loop below runs zero
             // times and an empty list is returned.
-            System.Text.RegularExpressions.Match zz = System.Text.RegularExpressions.Regex.Match(_s, "(?<=id=\"results\").*?(</ul>)");
-            System.Text.RegularExpressions.MatchCollection cc = System.Text.RegularExpressions.Regex.Matches(zz.ToString(), "(?<=<li>).*?(?=</li>)");
-            string ss = "";
+            System.Text.RegularExpressions.Match block = System.Text.RegularExpressions.Regex.Match(_s, "(?<=id=\"results\").*?(</ul>)");
+            System.Text.RegularExpressions.MatchCollection items = System.Text.RegularExpressions.Regex.Matches(block.ToString(), "(?<=<li>).*?(?=</li>)");
+            string item = "";
             Result result;
 
-            foreach (System.Text.RegularExpressions.Match c in cc)
+            foreach (System.Text.RegularExpressions.Match c in items)
             {
-                ss = c.ToString();
+                item = c.ToString();
                 result = new Result();
-                result.title = System.Text.RegularExpressions.Regex.Match(ss, "(?<=id=\"title[^>]*>).*?(?=</span></a>)").ToString().Replace("<span class=\"hl\">", "<em>").Replace("</span>", "</em>");
+                result.title = System.Text.RegularExpressions.Regex.Match(item, "(?<=id=\"title[^>]*>).*?(?=</span></a>)").ToString().Replace("<span class=\"hl\">", "<em>").Replace("</span>", "</em>");
                 // Items whose title is empty or a single character are skipped.
                 if (result.title.Trim().Length > 1)
                 {
-                    result.url = System.Text.RegularExpressions.Regex.Match(ss, "(?<=href=\").*?(?=\")").ToString();
-                    result.description = System.Text.RegularExpressions.Regex.Match(ss, "(?<=<p>).*?(?=</p>)").ToString().Replace("<span class=\"hl\">", "<em>").Replace("</span>", "</em>");
-                    result.linkdate = System.Text.RegularExpressions.Regex.Match(ss, "(?<=class=\"l\">).*?(?=</span>)").ToString();
+                    result.url = System.Text.RegularExpressions.Regex.Match(item, "(?<=href=\").*?(?=\")").ToString();
+                    result.description = System.Text.RegularExpressions.Regex.Match(item, "(?<=<p>).*?(?=</p>)").ToString().Replace("<span class=\"hl\">", "<em>").Replace("</span>", "</em>");
+                    result.linkdate = System.Text.RegularExpressions.Regex.Match(item, "(?<=class=\"l\">).*?(?=</span>)").ToString();
                     list.Add(result);
                 }
             }
@@ -58,8 +58,8 @@ namespace Search.Youdao
         /// <returns>结果数量</returns>
         public string GetResCount()
         {
-            System.Text.RegularExpressions.Match ss = System.Text.RegularExpressions.Regex.Match(_s, "(?<=class=\"fr\">).*?(?=</span>)");
-            return ss.ToString();
+            System.Text.RegularExpressions.Match count = System.Text.RegularExpressions.Regex.Match(_s, "(?<=class=\"fr\">).*?(?=</span>)");
+            return count.ToString();
         }
 
         /// <summary>
@@ -68,24 +68,24 @@ namespace Search.Youdao
         /// <returns>int 页数</returns>
         public int GetPages()
         {
-            int k = 0;
-            System.Text.RegularExpressions.Match r = System.Text.RegularExpressions.Regex.Match(_s, "(?<=pagination\">).*?</div>");
+            int start = 0;
+            System.Text.RegularExpressions.Match pager = System.Text.RegularExpressions.Regex.Match(_s, "(?<=pagination\">).*?</div>");
             // Regex.Match never returns null, so this branch always runs; a missing block yields
             // an empty match and no offsets.
-            if (r != null)
+            if (pager != null)
             {
-                System.Text.RegularExpressions.MatchCollection ms = System.Text.RegularExpressions.Regex.Matches(r.ToString(), @"(?<=start=)\d*");
+                System.Text.RegularExpressions.MatchCollection ms = System.Text.RegularExpressions.Regex.Matches(pager.ToString(), @"(?<=start=)\d*");
                 if (ms.Count >= 2)
                 {
                     // With two or more "start=" offsets the second-to-last is taken. The offset
                     // counts results, ten to a page, so an offset of 40 gives 40 / 10 + 1 = 5
                     // pages.
-                    k = DotNet.Lib.GetInt(ms[ms.Count - 2]);
+                    start = DotNet.Lib.GetInt(ms[ms.Count - 2]);
                 }
-                else if (ms.Count == 1) k = DotNet.Lib.GetInt(ms[0]);
+                else if (ms.Count == 1) start = DotNet.Lib.GetInt(ms[0]);
             }
-            // With no offsets k stays 0 and one page is reported.
-            return k / 10 + 1;
+            // With no offsets start stays 0 and one page is reported.
+            return start / 10 + 1;
         }
 
         /// <summary>
