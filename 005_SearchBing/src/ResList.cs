@@ -48,7 +48,7 @@ namespace Search.Bing
         }
         public int GetPages()
         {
-            int frst = 0;
+            int first = 0;
             Match match = Regex.Match(_s, "(?<= class=\"sb_pag\">).*?</div>");
             if (match != null)
             {
@@ -56,16 +56,16 @@ namespace Search.Bing
                 // With two or more offsets the second-to-last is used.
                 if (mFirsts.Count >= 2)
                 {
-                    frst = Lib.GetInt(mFirsts[mFirsts.Count - 2]);
+                    first = Lib.GetInt(mFirsts[mFirsts.Count - 2]);
                 }
                 else if (mFirsts.Count == 1)
                 {
-                    frst = Lib.GetInt(mFirsts[0]);
+                    first = Lib.GetInt(mFirsts[0]);
                 }
             }
             // Page count from the first-result offset, ten results per page: first=31 gives 30 /
-            // 10 + 1 = 4. With frst 0, integer division truncates -1 / 10 to 0, giving 1.
-            return (frst - 1) / 10 + 1;
+            // 10 + 1 = 4. With first 0, integer division truncates -1 / 10 to 0, giving 1.
+            return (first - 1) / 10 + 1;
         }
         public List<string> GetKeys()
         {
