@@ -64,10 +64,10 @@ namespace Search.Sogou
         /// </summary>
         public string GetResCount() {
             Match count = Regex.Match(_s, "(?<=<!--resultbarnum:).*?(?=-->)");
-            Match spens = Regex.Match(_s, "(?<=<!--resultbartime:).*?(?=-->)");
+            Match time = Regex.Match(_s, "(?<=<!--resultbartime:).*?(?=-->)");
 
             // If either comment marker is absent, its part of the message is left empty.
-            return "找到 " + count.ToString() + " 个网页，用时 " + spens.ToString() + " 秒";
+            return "找到 " + count.ToString() + " 个网页，用时 " + time.ToString() + " 秒";
         }
 
 

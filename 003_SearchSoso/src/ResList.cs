@@ -9,11 +9,11 @@ namespace Search.Soso
 		private string _s = "";
 		public ResList(string url)
 		{
-			WebClient N = new WebClient();
+			WebClient client = new WebClient();
 
 			// Removing \r and \n lets every later pattern match across lines, since "." does not
 			// match "\n" without Singleline.
-			_s = Regex.Replace(Regex.Replace(N.DownloadString(url), "\r", ""), "\n", "");
+			_s = Regex.Replace(Regex.Replace(client.DownloadString(url), "\r", ""), "\n", "");
 		}
 		public List<Result> GetList()
 		{
@@ -24,18 +24,18 @@ namespace Search.Soso
 			MatchCollection List = Regex.Matches(_s, @"(?<=<li  >).*?(?=</li>)");//分成一个个单元，List里面包含了每个结果的源码
 			string tmp;
 			Result r;
-			foreach (Match NextMatch in List)
+			foreach (Match match in List)
 			{
-				tmp = NextMatch.ToString();
+				tmp = match.ToString();
 				r = new Result();
-				r.title = @Regex.Match(tmp, @"(?<=<h3><a.*?>).*?(?=</a></h3>)").ToString();//得到title
+				r.title = Regex.Match(tmp, @"(?<=<h3><a.*?>).*?(?=</a></h3>)").ToString();//得到title
 				// Items whose title is empty or one character long are dropped.
 				if (r.title.Trim().Length > 1)
 				{
-					r.url = @Regex.Match(tmp, @"(?<=href="").*?(?="")").ToString();//得到url
-					r.description = @Regex.Match(tmp, @"(?<=<p>).*?(?=</p>)").ToString();//得到描述
+					r.url = Regex.Match(tmp, @"(?<=href="").*?(?="")").ToString();//得到url
+					r.description = Regex.Match(tmp, @"(?<=<p>).*?(?=</p>)").ToString();//得到描述
 					// Slashes are removed from the cite text, e.g. "a/b" becomes "ab".
-					r.linkdate = @Regex.Match(tmp, @"(?<=<cite>).*?(?=</cite>)").ToString().Replace("/", "");
+					r.linkdate = Regex.Match(tmp, @"(?<=<cite>).*?(?=</cite>)").ToString().Replace("/", "");
 					reslist.Add(r);
 				}
 			}
